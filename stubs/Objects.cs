@@ -344,6 +344,7 @@ namespace UnityEngine
 		internal readonly IEnumerator routine;
 		internal object waitFor;
 		internal double resumeAt;
+		internal int yieldedInFrame;
 		internal bool done;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)

@@ -48,6 +48,15 @@ public abstract class EngineTest : IDisposable
 		return Find<Game>("Game");
 	}
 
+	/// <summary>
+	/// An empty falling level for a test's own objects, played with the example's MainScene.
+	/// </summary>
+	protected static Level Rig()
+	{
+		Host.RegisterScene("Rig", () => Scenes.Level("Rig", new Vector2(0, 0), new Vector2(0, -1000), new Vector2(0, -2), null));
+		return Play("Rig").currentLevel;
+	}
+
 	protected static T Find<T>(string tag)
 	{
 		return GameObject.FindGameObjectWithTag(tag).GetComponent<T>();
