@@ -12,7 +12,7 @@ public static class Scenes
 		Host.RegisterScene("MainScene", MainScene);
 		Host.RegisterScene("Tutorial00", Tutorial00);
 		Host.RegisterScene("Tutorial01", Tutorial01);
-		Host.RegisterScene("Ending", Ending);
+		Host.RegisterScene("Ending", () => Ending());
 		Host.RegisterScene("MainMenu", MainMenu);
 	}
 
@@ -262,12 +262,13 @@ public static class Scenes
 		Level("Tutorial01", new Vector2(0, 0), new Vector2(60, 0), new Vector2(2, 0), "Ending");
 	}
 
-	public static void Ending()
+	public static Ending Ending()
 	{
 		Ending ending = Add<Ending>("Ending");
 		ending.alice = Add<Animator>("Alice", ending.transform);
 		ending.endingText = Add<Text>("EndingText", ending.transform);
 		ending.magmaErrupts = Add<AudioSource>("MagmaErrupts", ending.transform);
+		return ending;
 	}
 
 	public static void MainMenu()
