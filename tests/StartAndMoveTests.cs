@@ -57,6 +57,7 @@ public class StartAndMoveTests : EngineTest
 		game.currentLevel.endPoint.position = new Vector3(0, -1000, 0);
 		Host.Step(30);
 		Assert.InRange(-FallPerFrame(player, 20), player.ySpeed, player.ySpeed + 0.1f);
+		Assert.InRange(-player.GetComponent<Animator>().GetFloat("yVel"), player.ySpeed, player.ySpeed + 0.1f);
 
 		Host.SetButton("Action", true);
 		Host.Step(40);
