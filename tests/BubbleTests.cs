@@ -12,7 +12,7 @@ public class BubbleTests : EngineTest
 	public BubbleTests()
 	{
 		level = Rig();
-		player = GameObject.FindGameObjectWithTag("Player").GetComponent<Player>();
+		player = Find<Player>("Player");
 	}
 
 	private static T Bubble<T>(GameObject go) where T : Component, new()

@@ -12,7 +12,7 @@ public class HazardTests : EngineTest
 	public HazardTests()
 	{
 		level = Rig();
-		player = GameObject.FindGameObjectWithTag("Player").GetComponent<Player>();
+		player = Find<Player>("Player");
 	}
 
 	private KillOnHit Spikes(float y)

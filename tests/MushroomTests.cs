@@ -13,7 +13,7 @@ public class MushroomTests : EngineTest
 	public MushroomTests()
 	{
 		level = Rig();
-		player = GameObject.FindGameObjectWithTag("Player").GetComponent<Player>();
+		player = Find<Player>("Player");
 		holder = Scenes.Switchable(level.transform, 0, -10);
 		Scenes.WorldPart(holder, Game.TAG_SHADOW_WORLD).SetActive(false);
 	}
