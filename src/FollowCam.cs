@@ -23,11 +23,10 @@ public class FollowCam : MonoBehaviour
 	{
         Vector3 desiredPosition;
 
-		// Down-to-up levels do not track the player; the offset is added here and again below, so
-		// the camera creeps by twice the offset each frame until the clamp stops it.
+		// Down-to-up levels do not track the player; the offset added below makes the camera
+		// creep by the offset each frame until the clamp stops it.
 		if (game.currentLevel != null && game.currentLevel.isDownToUpLevel) {
 			desiredPosition = new Vector3 (transform.position.x, transform.position.y, transform.position.z);
-			desiredPosition += (Vector3)offset;
 		} else {
 			desiredPosition = new Vector3 (transform.position.x, 0, transform.position.z);
 			desiredPosition.y = game.player.transform.position.y;

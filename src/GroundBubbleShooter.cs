@@ -25,8 +25,6 @@ public class GroundBubbleShooter : MonoBehaviour
 		// if the bubble has not been shot before this component is disabled, destroy the bubble
 		if(bubble != null)
 		{
-			// The reference is never cleared after a push, so this removes the most recently
-			// spawned bubble.
 			Object.Destroy(bubble.gameObject);
 		}
 	}
@@ -45,6 +43,7 @@ public class GroundBubbleShooter : MonoBehaviour
 			//then apply a force
 			Vector2 force2 = transform.parent.localRotation * force;
 			bubble.GetComponent<Rigidbody2D>().AddForce(force2);
+			bubble = null;
 			yield return StartCoroutine(FixedTimeUtil.WaitForFixedSeconds(nextShootAfter));
        	}
 	}

@@ -379,7 +379,7 @@ public class Player : MonoBehaviour
             {
                 localVelocity.y += yDeccelVector * timeFactorInAction;
             }
-            else if (localVelocity.y > (-ySpeedVector - yAccelVector))
+            else if (localVelocity.y > (-ySpeedVector + yAccelVector))
             {
                 if (localVelocity.y > 0)
                 {

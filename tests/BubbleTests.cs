@@ -51,6 +51,16 @@ public class BubbleTests : EngineTest
 		Assert.Equal(new Vector2(-10, 0).ToString(), bubble.velocity.ToString());
 		Host.Step(61);
 		Assert.Equal(3, parent.transform.childCount);
+
+		// Disabled, the shooter takes away only a bubble it has not pushed yet.
+		shooter.enabled = false;
+		Host.Step();
+		Assert.Equal(2, parent.transform.childCount);
+		shooter.enabled = true;
+		Host.Step(33);
+		shooter.enabled = false;
+		Host.Step();
+		Assert.Equal(3, parent.transform.childCount);
 	}
 
 	[Fact]
@@ -64,9 +74,16 @@ public class BubbleTests : EngineTest
 
 		Assert.True(bubble == null);
 		Assert.True(player.playerBubble.GetBool("enabled"));
+		Host.Step(20);
 		float y = player.transform.position.y;
 		Host.Step(20);
-		Assert.True(player.transform.position.y > y + 2);
+		Assert.Equal(0.75f * player.ySpeed * 20, player.transform.position.y - y, 1);
+
+		Host.SetButton("Action", true);
+		Host.Step(20);
+		y = player.transform.position.y;
+		Host.Step(60);
+		Assert.Equal(y, player.transform.position.y, 1);
 	}
 
 	[Fact]

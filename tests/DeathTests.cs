@@ -46,10 +46,12 @@ public class DeathTests : EngineTest
 		Game game = Play("Climb");
 		Player player = ThePlayer(game);
 		Assert.True(game.currentLevel.isDownToUpLevel);
+		FollowCam camera = Find<FollowCam>("MainCamera");
+		Assert.Equal(0.05f, camera.CalculateDesiredPosition().y - camera.transform.position.y, 3);
 
 		StepUntil(() => player.characterState == Player.CharacterState.DISABLED, 120);
-		Assert.True(player.transform.position.y < Find<FollowCam>("MainCamera").transform.position.y - Game.SCREEN_HEIGHT);
-		Assert.True(Find<FollowCam>("MainCamera").followDisabled);
+		Assert.True(player.transform.position.y < camera.transform.position.y - Game.SCREEN_HEIGHT);
+		Assert.True(camera.followDisabled);
 		Assert.Equal(1, Profiles.getActive().getDeaths());
 	}
 }

@@ -56,12 +56,12 @@ public class StartAndMoveTests : EngineTest
 		Player player = ThePlayer(game);
 		game.currentLevel.endPoint.position = new Vector3(0, -1000, 0);
 		Host.Step(30);
-		Assert.InRange(-FallPerFrame(player, 20), player.ySpeed, player.ySpeed + 0.1f);
-		Assert.InRange(-player.GetComponent<Animator>().GetFloat("yVel"), player.ySpeed, player.ySpeed + 0.1f);
+		Assert.Equal(player.ySpeed, -FallPerFrame(player, 20), 0.01f);
+		Assert.Equal(player.ySpeed, -player.GetComponent<Animator>().GetFloat("yVel"), 0.01f);
 
 		Host.SetButton("Action", true);
 		Host.Step(40);
-		Assert.InRange(-FallPerFrame(player, 20), player.ySpeedRobe, player.ySpeedRobe + 0.1f);
+		Assert.Equal(player.ySpeedRobe, -FallPerFrame(player, 20), 0.01f);
 		Assert.True(player.fallFastSource.isPlaying);
 		Assert.True(player.GetComponent<Animator>().GetBool("robe"));
 	}

@@ -58,12 +58,19 @@ public class WorldTests : EngineTest
 	[Fact]
 	public void ASwitchAskedForWhileLockedHappensWhenUnlocked()
 	{
+		// Only the player collecting a coin locks the coin's switchable.
 		Switchable switchable = Switchable(0);
-		switchable.disableSwitching();
+		Scenes.Coin(switchable.transform, WorldType.SHADOW, 0, 0);
+		Scenes.Box(Scenes.Make("Body"), 1, 1).gameObject.AddComponent<Rigidbody2D>();
+		Host.Step();
 		switchable.SwitchTo(WorldType.SHADOW, 0, true);
-		Assert.False(InShadow(switchable));
-		switchable.enableSwitching();
 		Assert.True(InShadow(switchable));
+
+		switchable.disableSwitching();
+		switchable.SwitchTo(WorldType.EARTH, 0, true);
+		Assert.True(InShadow(switchable));
+		switchable.enableSwitching();
+		Assert.False(InShadow(switchable));
 	}
 
 	[Fact]
