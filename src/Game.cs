@@ -176,6 +176,7 @@ public class Game : MonoBehaviour
 
     public void Restart()
     {
+        if (currentLevel == null) return;
         this.StopAllCoroutines();
         LeanTween.cancel(followCam.gameObject);
         LeanTween.cancel(player);

@@ -37,7 +37,7 @@ public class PlayerCoinHolder : MonoBehaviour
         }
         else
         {
-            // Counter resets before the full-coin animation, which then destroys all children.
+            // Counter resets before the full-coin animation, which then destroys the coins it shows.
             numberOfCoins = 0;
             LeanTween.rotateZ(coin, 180, animTime);
             StartCoroutine(switchCoroutine());
@@ -61,6 +61,7 @@ public class PlayerCoinHolder : MonoBehaviour
         // Spawned at the target position so it does not lag while the holder eases there.
         GameObject fullCoin = (GameObject) GameObject.Instantiate(fullCoinPrefab, transform.parent.position + getWantedPos(), Quaternion.identity);
         fullCoin.transform.parent = transform;
+        int shownCoins = transform.childCount;
 
         Color previousColor = ((SpriteRenderer) fullCoin.renderer).color;
         ((SpriteRenderer) fullCoin.renderer).color = new Color(previousColor.r, previousColor.g, previousColor.b, 0.0f);
@@ -76,7 +77,11 @@ public class PlayerCoinHolder : MonoBehaviour
         yield return StartCoroutine(FixedTimeUtil.WaitForFixedSeconds(redrawTime/2));
 
         LeanTween.cancel(fullCoin);
-        RemoveCoins();
+        // Only the coins shown here go; one collected meanwhile stays.
+        for (int i = 0; i < shownCoins && i < transform.childCount; i++)
+        {
+            Destroy(transform.GetChild(i).gameObject);
+        }
     }
 
     public void RemoveCoins()

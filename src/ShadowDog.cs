@@ -118,6 +118,8 @@ public class ShadowDog : MonoBehaviour {
         if(shooted && !resetting) {
 			dogHead.rigidbody2D.isKinematic = false;
 			shooted = false;
+			shooting = 0;
+			preparing = 0;
 			prepareSource.Stop();
 			attackSource.Stop();
         }

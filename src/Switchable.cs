@@ -17,6 +17,7 @@ public class Switchable : MonoBehaviour
 
     public void SwitchTo(WorldType worldType, float camY, bool animated)
     {
+		StopAllCoroutines();
 		// if switching is disabled, remember this call and do the switch afterwards
 		if(switchDisabled) {
 			wantedSwitch = worldType;
@@ -47,7 +48,7 @@ public class Switchable : MonoBehaviour
     private IEnumerator switchToDelayed(WorldType worldType, float delay)
     {
         yield return StartCoroutine(FixedTimeUtil.WaitForFixedSeconds(delay));
-        switchTo(worldType);
+        SwitchTo(worldType, 0f, false);
     }
 
 	/// <summary>

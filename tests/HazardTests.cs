@@ -140,6 +140,18 @@ public class HazardTests : EngineTest
 		player.isInvincible = true;
 		Host.Step(60);
 		Assert.Equal(new Vector3(4, -2, 0).ToString(), dog.dogHead.transform.position.ToString());
+
+		// Switched off after a lunge and on again before the reset: it charges afresh, then stops.
+		player.isInvincible = false;
+		StepUntil(() => dog.dogHead.rigidbody2D.velocity.x < 0, 15);
+		Host.Step(4);
+		dog.gameObject.SetActive(false);
+		dog.gameObject.SetActive(true);
+		Host.Step(2);
+		Assert.False(dog.attackSource.isPlaying);
+		StepUntil(() => dog.attackSource.isPlaying, 15);
+		Host.Step(4);
+		Assert.Equal(Vector2.zero.ToString(), dog.dogHead.rigidbody2D.velocity.ToString());
 	}
 
 	[Fact]
