@@ -274,7 +274,7 @@ public class Player : MonoBehaviour
             timeFactorInAction = timeFactor;
         }
 
-        // if is During not use extra physic then break
+        // Once the action ramp is complete, the action ends and normal physics resumes.
         if (timeFactorInAction > timeFactor)
         {
             timeFactorInAction = timeFactor;
@@ -445,15 +445,15 @@ public class Player : MonoBehaviour
 
     public void GotHit(bool force = false)
     {
-        bool diePerFormnce = !isInvincible;
+        bool performDie = !isInvincible;
         // force kills even through invincibility, but never an already dead (DISABLED) player, so
         // deaths are counted once.
-        if (!diePerFormnce && force && characterState != CharacterState.DISABLED)
+        if (!performDie && force && characterState != CharacterState.DISABLED)
         {
-            diePerFormnce = true;
+            performDie = true;
         }
 
-        if (diePerFormnce)
+        if (performDie)
         {
             headCollider.enabled = false;
             bodyCollider.enabled = false;
