@@ -26,7 +26,7 @@ public class FollowCam : MonoBehaviour
 		// Down-to-up levels do not track the player; the offset added below makes the camera
 		// creep by the offset each frame until the clamp stops it.
 		if (game.currentLevel != null && game.currentLevel.isDownToUpLevel) {
-			desiredPosition = new Vector3 (transform.position.x, transform.position.y, transform.position.z);
+			desiredPosition = transform.position;
 		} else {
 			desiredPosition = new Vector3 (transform.position.x, 0, transform.position.z);
 			desiredPosition.y = game.player.transform.position.y;

@@ -346,7 +346,7 @@ public class Game : MonoBehaviour
 		}
 		if(shadowCoins > 2)
 		{
-			GameObject.FindGameObjectWithTag ("MainCamera").audio.audio.PlayOneShot(sndDarkness);
+			GameObject.FindGameObjectWithTag ("MainCamera").audio.PlayOneShot(sndDarkness);
 			shadowCoins = 0;
 			ChangeToDark();
 		}

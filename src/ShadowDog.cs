@@ -49,7 +49,7 @@ public class ShadowDog : MonoBehaviour {
 					}
 					count++;
 					preparing++;
-					float perc = (float)preparing/(float)prepareCount;
+					float perc = (float)preparing/prepareCount;
 					// Shakes more often as charging proceeds: at 10 percent every 10 frames, at 50
 					// percent every 2 frames.
 					if(count > 1.0f/perc) {
@@ -61,7 +61,7 @@ public class ShadowDog : MonoBehaviour {
 					if(preparing > prepareCount) {
 						shooted = true;
 						shootVector = between.normalized * shootVelocity;
-						dogHead.rigidbody2D.velocity = shootVector+Vector2.zero;
+						dogHead.rigidbody2D.velocity = shootVector;
 						prepareSource.Stop();
 						attackSource.Play();
 					}
