@@ -41,8 +41,8 @@ public class GroundBubbleShooter : MonoBehaviour
 
 			yield return StartCoroutine(FixedTimeUtil.WaitForFixedSeconds(showTime));
 			//then apply a force
-			Vector2 force2 = transform.parent.localRotation * force;
-			bubble.GetComponent<Rigidbody2D>().AddForce(force2);
+			Vector2 rotatedForce = transform.parent.localRotation * force;
+			bubble.GetComponent<Rigidbody2D>().AddForce(rotatedForce);
 			bubble = null;
 			yield return StartCoroutine(FixedTimeUtil.WaitForFixedSeconds(nextShootAfter));
        	}
