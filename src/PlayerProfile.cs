@@ -22,18 +22,17 @@ public class PlayerProfile
   public string getPlayTimeString()
   {
     float time = getPlayTime();
-    int tf = (int) time;
+    int seconds = (int) time;
 
-    if (tf == 0) return "-";
+    if (seconds == 0) return "-";
 
-    // Despite its name this holds whole minutes, so the result reads hours:minutes; under a minute
-    // raw seconds are shown.
-    int seconds = tf / 60;
-    if (seconds > 0)
+    // The result reads hours:minutes; under a minute raw seconds are shown.
+    int minutes = seconds / 60;
+    if (minutes > 0)
     {
-      int s = seconds % 60;
-      int h = (seconds - s) / 60;
-      return string.Format("{0}:{1}", h.ToString("D2"), s.ToString("D2"));
+      int m = minutes % 60;
+      int h = (minutes - m) / 60;
+      return string.Format("{0}:{1}", h.ToString("D2"), m.ToString("D2"));
     }
     else
     {
