@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 5: ground bubbles and flying bubbles.
+/// Ground bubbles and flying bubbles.
 /// </summary>
 public class BubbleTests : EngineTest
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 7: dying and the restart.
+/// Dying and the restart.
 /// </summary>
 public class DeathTests : EngineTest
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 6: hazards, shooters, the shadow dog and the moving parts.
+/// Hazards, shooters, the shadow dog and the moving parts.
 /// </summary>
 public class HazardTests : EngineTest
 {

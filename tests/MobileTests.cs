@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 11: the touch controls.
+/// The touch controls.
 /// </summary>
 public class MobileTests : EngineTest
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 4: bouncy, shrink and cannon mushrooms.
+/// Bouncy, shrink and cannon mushrooms.
 /// </summary>
 public class MushroomTests : EngineTest
 {

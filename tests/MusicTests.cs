@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 10: mute, menu and intro music, and the world themes' cross-fade.
+/// Mute, menu and intro music, and the world themes' cross-fade.
 /// </summary>
 public class MusicTests : EngineTest
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 8: the next level, the skip cheat and the debug keys.
+/// The next level, the skip cheat and the debug keys.
 /// </summary>
 public class NextLevelTests : EngineTest
 {

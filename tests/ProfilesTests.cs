@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 9: save slots kept in PlayerPrefs.
+/// Save slots kept in PlayerPrefs.
 /// </summary>
 public class ProfilesTests : EngineTest
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 12, the intro scenes, job 13, the ending, and job 14, boot and the way back to the menu.
+/// The intro scenes, the ending, boot and the way back to the menu.
 /// Animation events that Unity's clips would send are sent with SendMessage.
 /// </summary>
 public class SceneTests : EngineTest

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 1, starting a level, and job 2, moving, falling and the camera.
+/// Starting a level; moving, falling and the camera.
 /// </summary>
 public class StartAndMoveTests : EngineTest
 {

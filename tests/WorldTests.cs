@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 3: coins and world switches.
+/// Coins and world switches.
 /// </summary>
 public class WorldTests : EngineTest
 {
